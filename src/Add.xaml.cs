@@ -50,7 +50,7 @@ namespace lr26
         public void AddRecord(string tableName, params string[] values)
         {
 
-            using (SqlConnection connection = new SqlConnection("Data Source=ZZZ\\SQLEXPRESS;Initial Catalog=ЖЭК;Integrated Security=True"))
+            using (SqlConnection connection = new SqlConnection(Properties.Settings.Default.ЖЭКConnectionString))
             {
                 connection.Open();
                 SqlCommand command = new SqlCommand();
