@@ -21,10 +21,10 @@ namespace lr26
         /// The integer must match the tab order used by the MainWindow buttons that open this
         /// window.
         /// </summary>
-        public Add(int a)
+        public Add(int typeOfTable)
         {
             InitializeComponent();
-            typeOfTable = a;
+            this.typeOfTable = typeOfTable;
             switch (typeOfTable)
             {
                 case 1:
