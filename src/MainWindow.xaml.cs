@@ -25,7 +25,7 @@ namespace lr26
             InitializeComponent();
             // Loads all four grids once at startup; the same four queries appear in
             // RefreshButton_Click and must be kept in step with it.
-            using (SqlConnection connection = new System.Data.SqlClient.SqlConnection(Properties.Settings.Default.ЖЭКConnectionString))
+            using (SqlConnection connection = new SqlConnection(Properties.Settings.Default.ЖЭКConnectionString))
             {
                 connection.Open();
                 SqlDataAdapter adapter = new SqlDataAdapter("SELECT * FROM Дома", connection);
@@ -80,7 +80,7 @@ namespace lr26
         /// </summary>
         private void RefreshButton_Click(object sender, RoutedEventArgs e)
         {
-            using (SqlConnection connection = new System.Data.SqlClient.SqlConnection(Properties.Settings.Default.ЖЭКConnectionString))
+            using (SqlConnection connection = new SqlConnection(Properties.Settings.Default.ЖЭКConnectionString))
             {
                 connection.Open();
                 SqlDataAdapter adapter = new SqlDataAdapter("SELECT * FROM Дома", connection);
@@ -107,7 +107,7 @@ namespace lr26
         /// </summary>
         private void DeleteButton_Click(object sender, RoutedEventArgs e)
         {
-            using (SqlConnection connection = new System.Data.SqlClient.SqlConnection(Properties.Settings.Default.ЖЭКConnectionString))
+            using (SqlConnection connection = new SqlConnection(Properties.Settings.Default.ЖЭКConnectionString))
             {
                 connection.Open();
                 SqlCommand command = new SqlCommand();
@@ -167,7 +167,7 @@ namespace lr26
 
         private void ExportToExcelButton_Click(object sender, RoutedEventArgs e)
         {
-            using (SqlConnection connection = new System.Data.SqlClient.SqlConnection(Properties.Settings.Default.ЖЭКConnectionString))
+            using (SqlConnection connection = new SqlConnection(Properties.Settings.Default.ЖЭКConnectionString))
             {
                 connection.Open();
                 // Header text also names the worksheet, and the switch below picks the query from
