@@ -218,7 +218,7 @@ namespace lr26
                     {
                         // Adds the whole DataTable as one sheet named after the tab; column
                         // headers come from the query's column names.
-                        var worksheet = workbook.Worksheets.Add(dataTable, selectedTableName);
+                        workbook.Worksheets.Add(dataTable, selectedTableName);
                         // Only saving is guarded, so a locked or read-only target file is reported
                         // instead of crashing.
                         try
